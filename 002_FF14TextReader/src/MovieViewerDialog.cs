@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using TagLib;
 using File = System.IO.File;
 using Timer = System.Timers.Timer;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace FF14TextReader
 {

@@ -21,6 +21,9 @@ namespace FF14TextReader {
             // are not bitmap-scaled.
             SetProcessDPIAware();
 
+			System.Windows.Forms.Application.ThreadException += Application_ThreadException;
+			AppDomain.CurrentDomain.UnhandledException += Application_UnhandledException;
+
 			System.Windows.Forms.Application.EnableVisualStyles();
 			System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
 			System.Windows.Forms.Application.Run(new MainForm());

@@ -369,4 +369,73 @@ namespace Calvivel.Lib.Win32
         /// </summary>
         public int bVisible;
     }
+
+    public struct CREATESTRUCT
+    {
+        public System.IntPtr lpCreateParams;
+        public System.IntPtr hInstance;
+        public System.IntPtr hMenu;
+        public System.IntPtr hwndParent;
+        public int cy;
+        public int cx;
+        public int y;
+        public int x;
+        public int style;
+        public System.IntPtr lpszName;
+        public System.IntPtr lpszClass;
+        public int dwExStyle;
+    }
+
+    public struct DCB
+    {
+        public int DCBlength;
+        public int BaudRate;
+        /// <summary>
+        /// fBinary, fParity and the other flags share this one int as separate bits.
+        /// </summary>
+        public int fBitFields;
+        public short wReserved;
+        public short XonLim;
+        public short XoffLim;
+        public byte ByteSize;
+        public byte Parity;
+        public byte StopBits;
+        public byte XonChar;
+        public byte XoffChar;
+        public byte ErrorChar;
+        public byte EofChar;
+        public byte EvtChar;
+        public short wReserved1;
+    }
+
+    public struct FONTSIGNATURE
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+        public int[] fsUsb;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+        public int[] fsCsb;
+    }
+
+    public struct RECT
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+    }
+
+    public struct RGBQUAD
+    {
+        public byte rgbBlue;
+        public byte rgbGreen;
+        public byte rgbRed;
+        public byte rgbReserved;
+    }
+
+    public struct RGBTRIPLE
+    {
+        public byte rgbtBlue;
+        public byte rgbtGreen;
+        public byte rgbtRed;
+    }
 }

@@ -9,6 +9,8 @@ namespace Calvivel.View.ExListView
     ///目的:主要存储一些win32下的API
     class APIWrapper
     {
+        public const int LVM_GETHEADER = 0x101F;
+
         [DllImport("user32.dll", EntryPoint = "LockWindowUpdate")]
         private static extern int LockWindowUpdate(IntPtr hWnd);
 

@@ -781,12 +781,12 @@ namespace Calvivel.View.ExListView
 
         private void StartHideColumn(HideColumnInfo hi)
         {
-
+            Columns[hi.Index].Width = 0;
         }
 
         private void EndHideColumn(HideColumnInfo hi)
         {
-
+            Columns[hi.Index].Width = hi.PreWidth;
         }
     }
 }
