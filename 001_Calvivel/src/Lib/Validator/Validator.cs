@@ -94,12 +94,13 @@ namespace Calvivel.Lib.Validator
         public static bool IsAlphaNumSymbol(string value, string symbols = "?", AlphaType type = AlphaType.ANY)
         {
             string _symbs = "";
-            // Each symbol is escaped with a backslash so that characters such as ']', '-' and '^'
-            // stay literal inside the class. For example, symbols "-_" become "\-\_". An empty
-            // symbols string leaves only letters and digits.
+            // Each symbol other than a word character is escaped with a backslash so that
+            // characters such as ']', '-' and '^' stay literal inside the class; a word character
+            // cannot be escaped. For example, symbols "-_" become "\-_". An empty symbols string
+            // leaves only letters and digits.
             for (int i = 0; i < symbols.Length; i++)
             {
-                _symbs += "\\" + symbols.Substring(i, 1);
+                _symbs += (char.IsLetterOrDigit(symbols[i]) || symbols[i] == '_' ? "" : "\\") + symbols.Substring(i, 1);
             }
 
             string pattern = (type == AlphaType.LOWER) ? "^[0-9a-z" + _symbs + "]+$" :
