@@ -226,6 +226,11 @@ namespace FF14TextReader
 				movieTimer.Stop();
 				movieTimer.Dispose();
 			}
+			// The player is shut down with its window, not left to its finalizer.
+			if (player != null)
+			{
+				player.Shutdown();
+			}
 			// The window rectangle is saved only in the Normal state, so a maximized or minimized
 			// size never becomes the restored size.
 			if (FormWindowState.Normal == base.WindowState)

@@ -62,7 +62,8 @@ namespace MediaFoundation
     /// Makes a managed object look like a COM object to Mono, so that Marshal.ReleaseComObject
     /// accepts it: a block of unmanaged memory with an IUnknown vtable whose QueryInterface hands
     /// every other interface to the object's own COM-callable wrapper. Reference counts are not
-    /// kept; the block lives as long as the process.
+    /// kept; the block lives as long as the process. The wrapper is not finalized, so that it
+    /// never releases interfaces of objects that the end of the process has already collected.
     /// </summary>
     static class ComObject
     {
@@ -89,7 +90,9 @@ namespace MediaFoundation
             IntPtr block = Marshal.AllocHGlobal(IntPtr.Size * 2);
             Marshal.WriteIntPtr(block, vtable);
             Marshal.WriteIntPtr(block, IntPtr.Size, GCHandle.ToIntPtr(GCHandle.Alloc(impl)));
-            return Marshal.GetObjectForIUnknown(block);
+            object rcw = Marshal.GetObjectForIUnknown(block);
+            GC.SuppressFinalize(rcw);
+            return rcw;
         }
 
         private static int QueryInterface(IntPtr self, ref Guid iid, out IntPtr ppv)
