@@ -43,8 +43,11 @@ namespace MediaFoundation
                     duration = ((MediaSource)source).Duration;
                 }
             }
-            endTimer = new Timer(CheckEnded, null, 50, 50);
-            Send(new MediaEvent(MediaEventType.MESessionTopologyStatus) { TopologyStatus = MFTopoStatus.Ready });
+            lock (sync)
+            {
+                endTimer = new Timer(CheckEnded, null, 50, 50);
+                Send(new MediaEvent(MediaEventType.MESessionTopologyStatus) { TopologyStatus = MFTopoStatus.Ready });
+            }
             return HResult.S_OK;
         }
 
