@@ -233,14 +233,20 @@ namespace Tests
         }
 
         [Fact]
-        public void LogWithoutMetadataShowsTheErrorMessage()
+        public void LogWithoutMetadataOrEndingBlankShowsTheErrorMessage()
         {
             Recording("20240105120000", true, false);
-            Ui.WaitFor(() => Listed().Length == 3);
-            MovieList.SelectedIndex = 0;
-            MovieList.ContextMenuStrip.Items["tsmiPlay"].PerformClick();
-            Assert.Equal(new[] { "確認" }, messages);
+            Recording("20240106120000", true, true);
+            File.AppendAllText(Path.Combine(dir, "tmp_movie", "20240106120000_log.dat"), Environment.NewLine);
+            Ui.WaitFor(() => Listed().Length == 4);
+            foreach (int index in new[] { 0, 1 })
+            {
+                MovieList.SelectedIndex = index;
+                MovieList.ContextMenuStrip.Items["tsmiPlay"].PerformClick();
+            }
+            Assert.Equal(new[] { "確認", "確認" }, messages);
             Assert.Equal(MFMoviePlayer.PlayerState.Ready, Player.GetState());
+            Open("20240101120000");
         }
 
         [Fact]

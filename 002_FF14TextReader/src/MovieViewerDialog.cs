@@ -666,11 +666,11 @@ namespace FF14TextReader
 			{
 				"\t"
 			}, StringSplitOptions.RemoveEmptyEntries);
-			if (!"__META__".Equals(array2[0]))
+			if (array2.Length < 5)
 			{
 				return null;
 			}
-			if (array2.Length < 5)
+			if (!"__META__".Equals(array2[0]))
 			{
 				return null;
 			}

@@ -23,6 +23,11 @@ namespace MediaFoundation
                     List<Guid> streams = new List<Guid>();
                     foreach (TagLib.ICodec codec in file.Properties.Codecs)
                     {
+                        // TagLibSharp lists a missing audio or video track as null.
+                        if (codec == null)
+                        {
+                            continue;
+                        }
                         if ((codec.MediaTypes & TagLib.MediaTypes.Video) != 0)
                         {
                             streams.Add(MFMediaType.Video);
