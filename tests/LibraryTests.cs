@@ -2,10 +2,12 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Calvivel.Lib.Configure;
 using Calvivel.Lib.ExColor;
 using Calvivel.Lib.Validator;
+using Calvivel.Lib.Win32;
 using Calvivel.View.ExListView;
 using Calvivel.View.ExTreeListView;
 using Xunit;
@@ -16,13 +18,10 @@ namespace Tests
 {
     public class SampleConfigure : AbstractConfigure
     {
-        public static string DefaultPath;
-
         public string Name { get; set; }
 
         public override void SetDefault()
         {
-            FilePath = DefaultPath;
             Name = "default";
         }
     }
@@ -30,11 +29,6 @@ namespace Tests
     public class ConfigureTests
     {
         private readonly string path = Path.Combine(Path.GetTempPath(), "calvivel_" + Guid.NewGuid() + ".xml");
-
-        public ConfigureTests()
-        {
-            SampleConfigure.DefaultPath = path;
-        }
 
         [Fact]
         public void SavesToFilePathAndLoadsBack()
@@ -196,9 +190,22 @@ namespace Tests
             Assert.True(Validator.IsValidURL("https://example.com/a?b=c"));
             Assert.False(Validator.IsValidURL("ftp://example.com"));
             Assert.False(Validator.IsValidURL("http://localhost"));
+            Assert.False(Validator.IsValidURL("https://example.com/a b\"<x>"));
             Assert.True(Validator.IsValidByRegex("abc123", "^[a-z]+[0-9]+$"));
             Assert.False(Validator.IsValidByRegex("abc", "("));
             Assert.False(Validator.IsValidByRegex(null, "a"));
+        }
+    }
+
+    public class Win32StructTests
+    {
+        [Fact]
+        public void StructsHaveTheNativeLayout()
+        {
+            Assert.Equal(4, Marshal.SizeOf(typeof(ACE_HEADER)));
+            Assert.Equal(4, (int)Marshal.OffsetOf(typeof(ACCESS_ALLOWED_ACE), "Mask"));
+            Assert.Equal(2, (int)Marshal.OffsetOf(typeof(BLENDFUNCTION), "SourceConstantAlpha"));
+            Assert.Equal(3, (int)Marshal.OffsetOf(typeof(BLENDFUNCTION), "AlphaFormat"));
         }
     }
 
@@ -221,8 +228,18 @@ namespace Tests
             }
         }
 
+        /// <summary>Hands the list a message as the native list view would.</summary>
+        class TestList : ExListView
+        {
+            public void Deliver(int msg, IntPtr lParam)
+            {
+                Message m = Message.Create(Handle, msg, IntPtr.Zero, lParam);
+                WndProc(ref m);
+            }
+        }
+
         private readonly Form form = new Form() { ClientSize = new Size(400, 300) };
-        private readonly ExListView list = new ExListView() { Location = new Point(10, 10), Size = new Size(300, 250) };
+        private readonly TestList list = new TestList() { Location = new Point(10, 10), Size = new Size(300, 250) };
         private readonly TestPanel panel = new TestPanel();
 
         public ExListViewTests()
@@ -279,6 +296,20 @@ namespace Tests
             list.SelectItemsWithAltKey(3);
             list.SelectItemsWithAltKey(7);
             Assert.Equal(new[] { 2, 4, 5, 7 }, Selected());
+        }
+
+        [Fact]
+        public void InsertedRowTakesItsPlaceInThePanel()
+        {
+            ExListView.LVITEM item = new ExListView.LVITEM() { iItem = 1, pszText = Marshal.StringToHGlobalUni("New") };
+            IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(item));
+            Marshal.StructureToPtr(item, lParam, false);
+            list.Deliver(0x104D, lParam);
+            Assert.Equal(41, panel.Items.Count);
+            Assert.Equal("New", panel.Items[1].Text);
+            Assert.Equal("Row 1", panel.Items[2].Text);
+            Marshal.FreeHGlobal(item.pszText);
+            Marshal.FreeHGlobal(lParam);
         }
 
         [Fact]

@@ -84,9 +84,11 @@ namespace Calvivel.Lib.Configure
                 try
                 {
                     // Any load failure, such as a missing file or bad XML, ends here. T needs a
-                    // public parameterless constructor and public SetDefault and SaveXMLConfigure
-                    // methods, which are looked up by name.
+                    // public parameterless constructor, a public FilePath property and public
+                    // SetDefault and SaveXMLConfigure methods, which are looked up by name. The
+                    // defaults are saved to filePath unless SetDefault sets another path.
                     result = (T)Activator.CreateInstance(typeof(T));
+                    typeof(T).GetProperty("FilePath").SetValue(result, filePath, null);
                     typeof(T).GetMethod("SetDefault").Invoke(result, null);
                     typeof(T).GetMethod("SaveXMLConfigure").Invoke(result, null);
                 }

@@ -657,8 +657,7 @@ namespace Calvivel.Lib.ExColor
         }
 
         /// <summary>
-        /// An empty Color converts to CMYK.Empty, so the fields become 0 while this instance is
-        /// still marked non-empty.
+        /// An empty Color converts to CMYK.Empty, so this instance is empty too.
         /// </summary>
         public CMYK(global::System.Drawing.Color rgb)
         {
@@ -668,7 +667,7 @@ namespace Calvivel.Lib.ExColor
             this.m = tmp.M;
             this.y = tmp.Y;
             this.k = tmp.K;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         /// <summary>
@@ -709,7 +708,7 @@ namespace Calvivel.Lib.ExColor
             this.m = tmp.M;
             this.y = tmp.Y;
             this.k = tmp.K;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         public CMYK(HSV hsv)
@@ -720,7 +719,7 @@ namespace Calvivel.Lib.ExColor
             this.m = tmp.M;
             this.y = tmp.Y;
             this.k = tmp.K;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
         #endregion
 
@@ -880,7 +879,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.s = tmp.S;
             this.v = tmp.V;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         public HSV(int r, int g, int b)
@@ -910,7 +909,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.s = tmp.S;
             this.v = tmp.V;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         public HSV(HLS hls)
@@ -920,7 +919,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.s = tmp.S;
             this.v = tmp.V;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
         #endregion
 
@@ -1084,7 +1083,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.l = tmp.L;
             this.s = tmp.S;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         public HLS(int r, int g, int b)
@@ -1114,7 +1113,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.l = tmp.L;
             this.s = tmp.S;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
 
         public HLS(CMYK cmyk)
@@ -1124,7 +1123,7 @@ namespace Calvivel.Lib.ExColor
             this.h = tmp.H;
             this.l = tmp.L;
             this.s = tmp.S;
-            this.isEmpty = false;
+            this.isEmpty = tmp.IsEmpty;
         }
         #endregion
 

@@ -61,10 +61,10 @@ namespace Calvivel.Lib.Validator
             // The + quantifier needs at least one letter, so an empty string returns false. A null
             // value goes straight to Regex.IsMatch, which throws ArgumentNullException.
             string pattern =
-                (type == AlphaType.LOWER) ? "^[a-z]+$" :
-                    (type == AlphaType.UPPER) ? "^[A-Z]+$" : "^[a-zA-Z]+$";
+                (type == AlphaType.LOWER) ? "^[a-z]+\\z" :
+                    (type == AlphaType.UPPER) ? "^[A-Z]+\\z" : "^[a-zA-Z]+\\z";
 
-            // In .NET, $ also matches just before a final newline, so "abc\n" passes.
+            // \z matches only at the very end, unlike $, so a final newline as in "abc\n" fails.
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern);
         }
 
@@ -77,8 +77,8 @@ namespace Calvivel.Lib.Validator
         /// </summary>
         public static bool IsAlphaNum(string value, AlphaType type = AlphaType.ANY)
         {
-            string pattern = (type == AlphaType.LOWER) ? "^[0-9a-z]+$" :
-                (type == AlphaType.UPPER) ? "^[0-9A-Z]+$" : "^[0-9a-zA-Z]+$";
+            string pattern = (type == AlphaType.LOWER) ? "^[0-9a-z]+\\z" :
+                (type == AlphaType.UPPER) ? "^[0-9A-Z]+\\z" : "^[0-9a-zA-Z]+\\z";
 
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern);
         }
@@ -103,8 +103,8 @@ namespace Calvivel.Lib.Validator
                 _symbs += (char.IsLetterOrDigit(symbols[i]) || symbols[i] == '_' ? "" : "\\") + symbols.Substring(i, 1);
             }
 
-            string pattern = (type == AlphaType.LOWER) ? "^[0-9a-z" + _symbs + "]+$" :
-                (type == AlphaType.UPPER) ? "^[0-9A-Z" + _symbs + "]+$" : "^[0-9a-zA-Z" + _symbs + "]+$";
+            string pattern = (type == AlphaType.LOWER) ? "^[0-9a-z" + _symbs + "]+\\z" :
+                (type == AlphaType.UPPER) ? "^[0-9A-Z" + _symbs + "]+\\z" : "^[0-9a-zA-Z" + _symbs + "]+\\z";
 
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern);
         }
@@ -217,7 +217,7 @@ namespace Calvivel.Lib.Validator
             // The local part allows letters, digits and . _ % + -, and the domain allows letters,
             // digits, dots and hyphens. No dot is required, so "a@b" passes. IgnoreCase lets lower
             // case through.
-            string pattern = @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+$";
+            string pattern = @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\z";
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern, RegexOptions.IgnoreCase);
         }
 
@@ -230,7 +230,7 @@ namespace Calvivel.Lib.Validator
             //---入力チェック---
             if (string.IsNullOrEmpty(value)) return false;
 
-            string httpProtocol = @"^http(s)?://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?";
+            string httpProtocol = @"^http(s)?://([\w-]+\.)+[\w-]+(/[\w- ./?%&=]*)?\z";
             return System.Text.RegularExpressions.Regex.IsMatch(value, httpProtocol);
         }
 

@@ -55,11 +55,11 @@ namespace Calvivel.Lib.Win32
     public struct ACE_HEADER
     {
         /// <summary>
-        /// With default packing, AceSize is aligned to offset 4, which makes this header 8 bytes.
+        /// AceSize is 16-bit as in the native header, so the header is 4 bytes.
         /// </summary>
         public byte AceType;
         public byte AceFlags;
-        public int AceSize;
+        public short AceSize;
     }
 
     public struct ACL
@@ -194,8 +194,8 @@ namespace Calvivel.Lib.Win32
         /// </summary>
         public byte BlendOp;
         public byte BlendFlags;
-        public byte AlphaFormat;
         public byte SourceConstantAlpha;
+        public byte AlphaFormat;
     }
 
     public struct BROWSEINFO

@@ -500,9 +500,8 @@ namespace Calvivel.View.ExListView
             sItem.Selected = false;
             sItem.BackgroundColor = SystemColors.Window;
             sItem.ImageIndex = item.iImage;
-            // The panel row is appended, not inserted at iItem, so insertion in the middle leaves
-            // the orders out of step until a sort resyncs them.
-            syncNamePanel.Items.Add(sItem);
+            // The panel row goes to iItem like the list row; an index past the end appends.
+            syncNamePanel.Items.Insert(Math.Min(item.iItem, syncNamePanel.Items.Count), sItem);
         }
 
         /// <summary>

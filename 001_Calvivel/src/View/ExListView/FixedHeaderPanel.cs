@@ -36,8 +36,8 @@ namespace Calvivel.View.ExListView
         private int topIndex = -1;
         private int headerState = Consts.HEADER_STATE_NORMAL;
         /// <summary>
-        /// Anchor row for Shift range selection; it is updated only when a click actually selects,
-        /// and reset to 0 when TopIndex becomes -1.
+        /// Anchor row for Shift range selection; it is updated only when a click without Shift
+        /// selects, and reset to 0 when TopIndex becomes -1.
         /// </summary>
         private int prevIndex = 0;
 
@@ -134,7 +134,10 @@ namespace Calvivel.View.ExListView
 
                 if (selected)
                 {
-                    prevIndex = index;
+                    if ((ModifierKeys & Keys.Shift) != Keys.Shift)
+                    {
+                        prevIndex = index;
+                    }
                     // Focus goes to the list view so selected rows are drawn with the focused
                     // highlight colours rather than the grey unfocused ones.
                     parentView.Focus();
@@ -403,7 +406,7 @@ namespace Calvivel.View.ExListView
             BufferedGraphics buf = null;
             try
             {
-                BufferedGraphicsContext context = new BufferedGraphicsContext();
+                BufferedGraphicsContext context = BufferedGraphicsManager.Current;
                 buf = context.Allocate(e.Graphics, new Rectangle(0, 0, Bounds.Width, Bounds.Height));
 
                 if (Enabled)

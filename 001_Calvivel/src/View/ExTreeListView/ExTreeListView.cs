@@ -80,7 +80,8 @@ namespace Calvivel.View.ExTreeListView
             //取得列表项
             ExTreeListViewItem item = (ExTreeListViewItem)info.Item;
             //如果不存在子项，则无需处理
-            if (!item.IsExpandable())
+            // The box is drawn only with the Icon indent, so only then is it clickable.
+            if (!item.IsExpandable() || Indent.Icon != TreeIndent)
             {
                 return;
             }
@@ -141,7 +142,9 @@ namespace Calvivel.View.ExTreeListView
         private void Expand(ExTreeListViewItem lvItem, bool isFirst)
         {
             //如果不存在子项，则无需展开
-            if (!lvItem.IsExpandable())
+            // A row that is not in the list, under a collapsed parent, only keeps its IsExpand
+            // flag; its children are shown when the parent expands.
+            if (!lvItem.IsExpandable() || lvItem.Index < 0)
             {
                 return;
             }
