@@ -54,6 +54,20 @@ namespace Tests
             Thread.Sleep(500);
             Assert.Equal(new[] { 1.0f, 2.0f }, rates);
             Assert.InRange(player.GetCurrentPosition(), 50000000L + 8000000L, 50000000L + 16000000L);
+
+            player.Scrub(20000000L);
+            WaitForState(player, MFMoviePlayer.PlayerState.Started);
+            Assert.InRange(player.GetCurrentPosition(), 20000000L, 30000000L);
+            player.Shutdown();
+        }
+
+        [Fact]
+        public void AudioOnlyFilePlaysWithoutVideo()
+        {
+            MFMoviePlayer player = new MFMoviePlayer(IntPtr.Zero, IntPtr.Zero);
+            Assert.Equal(HResult.S_OK, player.OpenURL(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "audio.mp4")));
+            WaitForState(player, MFMoviePlayer.PlayerState.Started);
+            Assert.False(player.HasVideo());
             player.Shutdown();
         }
 
@@ -226,8 +240,14 @@ namespace Tests
             Find<PictureButton>(dialog, "pbMoviePlay").ForcePress(false);
             Ui.WaitFor(() => Find<PictureButton>(dialog, "pbMovieFastForwardScrub").Enabled);
 
+            PictureButton forward = Find<PictureButton>(dialog, "pbMovieFastForwardScrub");
+            int presses = 0;
+            bool offUiThread = false;
+            forward.Press += (sender, e) => { presses++; offUiThread |= forward.InvokeRequired; };
             Key(Keys.Right);
+            Ui.WaitFor(() => presses >= 3);
             Key(Keys.Right, true);
+            Assert.False(offUiThread);
             Ui.WaitFor(() => Player.GetState() == MFMoviePlayer.PlayerState.Started && Player.GetCurrentPosition() >= paused + 5000000);
             Ui.WaitFor(() => time.Text.StartsWith("00:00:0") && !time.Text.StartsWith("00:00:00"));
         }

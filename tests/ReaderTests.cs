@@ -128,10 +128,15 @@ namespace Tests
         class CountingMonitor : AbstractMonitorBase
         {
             public int Count;
+            public bool EndsInPass;
 
             protected override void AnalyzeMemory()
             {
                 Count++;
+                if (EndsInPass)
+                {
+                    EndMonitor();
+                }
             }
         }
 
@@ -146,8 +151,13 @@ namespace Tests
             MemoryMonitor.Instance.Status = MemoryMonitor.MonitoringStatus.MONITORING;
             Thread.Sleep(350);
             monitor.EndMonitor();
-            MemoryMonitor.Instance.Status = MemoryMonitor.MonitoringStatus.STOP;
             Assert.InRange(monitor.Count, 1, 5);
+
+            CountingMonitor ending = new CountingMonitor() { EndsInPass = true };
+            ending.Initialize();
+            Thread.Sleep(350);
+            MemoryMonitor.Instance.Status = MemoryMonitor.MonitoringStatus.STOP;
+            Assert.Equal(1, ending.Count);
         }
 
         [Fact]

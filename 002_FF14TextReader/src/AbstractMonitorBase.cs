@@ -13,6 +13,11 @@ namespace FF14TextReader {
 
 		protected System.Timers.Timer monitorTimer;
 
+		/// <summary>
+		/// Cleared by EndMonitor, so a pass still running then does not start the timer again.
+		/// </summary>
+		private bool isMonitoring;
+
 		public event EventHandler<GenericEventArgs> UpdateData;
 
 		public AbstractMonitorBase() {
@@ -23,13 +28,14 @@ namespace FF14TextReader {
             this.monitorTimer = new System.Timers.Timer();
             this.monitorTimer.Interval = this.timerInterval;
             this.monitorTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.monitorTimer_Elapsed);
+            this.isMonitoring = true;
             this.monitorTimer.Enabled = true;
         }
 
         void monitorTimer_Elapsed(object sender, ElapsedEventArgs e) {
 
 			// The timer is disabled while a pass runs so a slow AnalyzeMemory never overlaps the
-			// next tick; it is re-enabled at the end.
+			// next tick; it is re-enabled at the end unless EndMonitor was called meanwhile.
 			this.monitorTimer.Enabled = false;
 
 			if(MemoryMonitor.Instance.Status == MemoryMonitor.MonitoringStatus.MONITORING) {
@@ -46,14 +52,19 @@ namespace FF14TextReader {
 
 			}
 			// Re-reading timerInterval lets a subclass change the poll period between passes.
-			this.monitorTimer.Interval = this.timerInterval;
-			this.monitorTimer.Enabled = true;
+			lock(this.monitorTimer) {
+				this.monitorTimer.Interval = this.timerInterval;
+				this.monitorTimer.Enabled = this.isMonitoring;
+			}
 		}
 
 		protected abstract void AnalyzeMemory();
 
 		public void EndMonitor() {
-			this.monitorTimer.Enabled = false;
+			lock(this.monitorTimer) {
+				this.isMonitoring = false;
+				this.monitorTimer.Enabled = false;
+			}
 		}
 
 		/// <summary>

@@ -526,10 +526,17 @@ namespace FF14TextReader
 
                     }
                 }
+                else
+                {
+                    // A failed event, such as a topology that cannot be resolved, is reported to
+                    // the host like any other error.
+                    NotifyError(hrStatus);
+                }
             }
             finally
             {
-                if (meType != MediaEventType.MESessionClosed)
+                // An error handled on this thread has already released the session.
+                if (meType != MediaEventType.MESessionClosed && mSession != null)
                 {
                     error = (MFError)mSession.BeginGetEvent(this, null);
                 }
@@ -565,9 +572,9 @@ namespace FF14TextReader
 
                 vdControl = pVdc as IMFVideoDisplayControl;
             }
-            catch (InvalidCastException)
+            catch (Exception)
             {
-                // vdControl remains null
+                // vdControl remains null, as for a file without video
                 vdControl = null;
             }
 
@@ -603,45 +610,49 @@ namespace FF14TextReader
 
         private HResult OnSessionStarted( IMFMediaEvent pEvent )
         {
-            // A seek is issued as Session.Start, so its MESessionStarted is ignored here. The
-            // state stays SeekPending until OnScrubSampleComplete moves it on, and the queue stays
-            // blocked until then.
-            if (this.state == PlayerState.SeekPending)
+            // A seek is issued as Session.Start. At the scrub rate of 0 its MESessionStarted is
+            // ignored here: the state stays SeekPending until OnScrubSampleComplete moves it on,
+            // and the queue stays blocked until then. At any other rate no scrub sample follows,
+            // so this event ends the seek.
+            bool bThin = false;
+            float rate = 1.0f;
+            if (this.state == PlayerState.SeekPending
+                && rateControl != null && rateControl.GetRate(ref bThin, out rate) >= 0 && rate == 0)
             {
                 return HResult.S_OK;
             }
             
             this.state = PlayerState.Started;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnScrubSampleComplete(IMFMediaEvent pEvent)
         {
             this.state = PlayerState.Started;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnSessionPaused(IMFMediaEvent pEvent)
         {
             this.state = PlayerState.Paused;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnSessionStopped(IMFMediaEvent pEvent)
         {
             this.state = PlayerState.Stopped;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnSessionEnded()
         {
             this.state = PlayerState.Stopped;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnSessionClosed(IMFMediaEvent pEvent)
@@ -654,7 +665,7 @@ namespace FF14TextReader
         {
             this.state = this.stateAfterRateUpdated;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult OnSessionCapabilitiesChanged(IMFMediaEvent pEvent)
@@ -671,7 +682,7 @@ namespace FF14TextReader
         {
             this.state = PlayerState.StopEnded;
             NotifyState();
-            return RunQueue();
+            return TryRunQueue();
         }
 
         private HResult TryRunQueue()
@@ -679,22 +690,26 @@ namespace FF14TextReader
             HResult hr = HResult.S_OK;
 
             // If there's no asynchronous operation in flight, then it's okay to 
-            // run the next command from the queue.
-            if (PlayerState.OpenPending != this.state
-                && PlayerState.StartPending != this.state
-                && PlayerState.PausePending != this.state
-                && PlayerState.StopPending != this.state
-                && PlayerState.RatePending != this.state
-                && PlayerState.SeekPending != this.state )
+            // run the next command from the queue. The UI thread and the event handlers both
+            // come here, so the check and the command it runs are taken under one lock.
+            lock ( lockForCommandQueue )
             {
-                hr = RunQueue();
+                if (PlayerState.OpenPending != this.state
+                    && PlayerState.StartPending != this.state
+                    && PlayerState.PausePending != this.state
+                    && PlayerState.StopPending != this.state
+                    && PlayerState.RatePending != this.state
+                    && PlayerState.SeekPending != this.state )
+                {
+                    hr = RunQueue();
+                }
             }
             return hr;
         }
 
         /// <summary>
         /// Takes one command per call. A command that starts an async operation stops the chain,
-        /// and the completion handler calls RunQueue again. A command returning S_FALSE was a
+        /// and the completion handler calls TryRunQueue again. A command returning S_FALSE was a
         /// no-op, so the next one runs at once by recursion.
         /// </summary>
         private HResult RunQueue()

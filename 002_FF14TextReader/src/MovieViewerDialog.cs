@@ -521,7 +521,10 @@ namespace FF14TextReader
 			e.DrawBackground();
 			string text = ((ListBox)sender).Items[e.Index].ToString();
 			// The +3 offset vertically centres text in the 20 px ItemHeight set in InitMovieList.
-			e.Graphics.DrawString(text, e.Font, new SolidBrush(e.ForeColor), new RectangleF(e.Bounds.X, e.Bounds.Y + 3, e.Bounds.Width, e.Bounds.Height));
+			using (SolidBrush brush = new SolidBrush(e.ForeColor))
+			{
+				e.Graphics.DrawString(text, e.Font, brush, new RectangleF(e.Bounds.X, e.Bounds.Y + 3, e.Bounds.Width, e.Bounds.Height));
+			}
 			e.DrawFocusRectangle();
 		}
 

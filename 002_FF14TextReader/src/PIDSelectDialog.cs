@@ -70,8 +70,20 @@ namespace FF14TextReader
             {
                 foreach (var p in procs)
                 {
-                    string fileName = new FileInfo(p.MainModule.FileName).Name;
-                    ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
+                    try
+                    {
+                        string fileName = new FileInfo(p.MainModule.FileName).Name;
+                        ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
+                    }
+                    catch (Exception)
+                    {
+                        // A process that has exited, or whose module cannot be read (no access,
+                        // other bitness), is left out.
+                    }
+                    finally
+                    {
+                        p.Dispose();
+                    }
                 }
             }
 
@@ -80,8 +92,20 @@ namespace FF14TextReader
             {
                 foreach (var p in procs)
                 {
-                    string fileName = new FileInfo(p.MainModule.FileName).Name;
-                    ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
+                    try
+                    {
+                        string fileName = new FileInfo(p.MainModule.FileName).Name;
+                        ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
+                    }
+                    catch (Exception)
+                    {
+                        // A process that has exited, or whose module cannot be read (no access,
+                        // other bitness), is left out.
+                    }
+                    finally
+                    {
+                        p.Dispose();
+                    }
                 }
 
             }

@@ -77,6 +77,9 @@ namespace FF14TextReader
             EnabledChanged += new EventHandler(PictureButton_EnabledChanged);
 
             continualTimer = new System.Timers.Timer();
+            // Elapsed is raised on the UI thread, where the Press handlers and the press state
+            // belong.
+            continualTimer.SynchronizingObject = this;
             continualTimer.Elapsed += new ElapsedEventHandler(ContinualTimer_Elapsed);
             continualTimer.Enabled = false;
         }
@@ -244,11 +247,15 @@ namespace FF14TextReader
 
 
         /// <summary>
-        /// System.Timers.Timer raises this on a thread-pool thread, so Press handlers run off the
-        /// UI thread here.
+        /// Raised on the UI thread through the timer's SynchronizingObject, like MouseDown.
         /// </summary>
         private void ContinualTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            // A tick queued before the release arrives after it; the press is over.
+            if (!isPressed)
+            {
+                return;
+            }
             if ( 1 == continualCount)
             {
                 // 初回のため、タイマー間隔更新のために再度起動する

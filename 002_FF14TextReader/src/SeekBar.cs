@@ -76,8 +76,6 @@ namespace FF14TextReader
         private void SeekBar_Paint(object sender, PaintEventArgs e)
         {
            DrawSeekBar(e);
-           // PaintEventArgs owns this Graphics, so it is disposed in the handler after drawing.
-           e.Graphics.Dispose();
         }
 
         private void UpdateView()

@@ -32,6 +32,8 @@ namespace MediaFoundation
         private bool running;
         private float rate = 1.0f;
         private Timer endTimer;
+        /// <summary>Only a topology with a video stream has a video renderer to ask for.</summary>
+        private bool hasVideo;
 
         public HResult SetTopology(int dwSetTopologyFlags, IMFTopology pTopology)
         {
@@ -41,6 +43,13 @@ namespace MediaFoundation
                 if (node.Attributes.TryGetValue(MFAttributesClsid.MF_TOPONODE_SOURCE, out source))
                 {
                     duration = ((MediaSource)source).Duration;
+                }
+                object stream;
+                Guid majorType;
+                if (node.Attributes.TryGetValue(MFAttributesClsid.MF_TOPONODE_STREAM_DESCRIPTOR, out stream)
+                    && ((StreamDescriptor)stream).GetMajorType(out majorType) == HResult.S_OK && majorType == MFMediaType.Video)
+                {
+                    hasVideo = true;
                 }
             }
             lock (sync)
@@ -143,7 +152,7 @@ namespace MediaFoundation
             {
                 ppvObject = this;
             }
-            else if (guidService == MFServices.MR_VIDEO_RENDER_SERVICE)
+            else if (guidService == MFServices.MR_VIDEO_RENDER_SERVICE && hasVideo)
             {
                 ppvObject = ComObject.Wrap(new VideoDisplayControl());
             }
