@@ -25,7 +25,7 @@ namespace FF14TextReader
 	{
 		/// <summary>
 		/// Window message numbers. The player reports state through WM_APP_NOTIFY and WM_APP_ERROR,
-		/// which WndProc matches by their literal values.
+		/// which WndProc matches.
 		/// </summary>
 		private const int WM_PAINT = 15;
 
@@ -181,8 +181,7 @@ namespace FF14TextReader
 		private void InitializeDPI()
 		{
 			isForce = true;
-			int num = spMovie.Height - (int)(64.0 * Utility.DPI_RATE_X);
-			spMovie.SplitterDistance = num;
+			spMovie.SplitterDistance = spMovie.Height - (int)(64.0 * Utility.DPI_RATE_X);
 			spLog.SplitterDistance = (int)(64.0 * Utility.DPI_RATE_X);
 			isForce = false;
 		}
@@ -337,26 +336,25 @@ namespace FF14TextReader
 			{
 				return b.Name.CompareTo(a.Name);
 			});
-			FileInfo[] array = files;
-			foreach (FileInfo fileInfo in array)
+			foreach (FileInfo fileInfo in files)
 			{
 				if (fileInfo.Name.EndsWith("_log.dat"))
 				{
 					// Replace removes every "_log.dat" in the full path, not only the suffix.
-					string text = fileInfo.FullName.Replace("_log.dat", "");
-					string text2 = "";
+					string basePath = fileInfo.FullName.Replace("_log.dat", "");
+					string movieFile = "";
 					int movieFormat = 0;
-					if (System.IO.File.Exists(text + ".mp4"))
+					if (File.Exists(basePath + ".mp4"))
 					{
-						text2 = text + ".mp4";
+						movieFile = basePath + ".mp4";
 						movieFormat = 0;
 					}
-					if (!"".Equals(text2))
+					if (!"".Equals(movieFile))
 					{
 						MovieData item = new MovieData
 						{
 							LogFile = fileInfo.FullName,
-							MovieFile = text2,
+							MovieFile = movieFile,
 							Directory = fileInfo.DirectoryName,
 							Id = fileInfo.Name.Replace("_log.dat", ""),
 							IsTmp = radMovieTmpList.Checked,
@@ -369,9 +367,9 @@ namespace FF14TextReader
 			}
 			lbMovieList.BeginUpdate();
 			lbMovieList.Items.Clear();
-			foreach (MovieData item2 in list)
+			foreach (MovieData movieData in list)
 			{
-				lbMovieList.Items.Add(item2);
+				lbMovieList.Items.Add(movieData);
 			}
 			lbMovieList.EndUpdate();
 		}
@@ -417,11 +415,10 @@ namespace FF14TextReader
 			DirectoryInfo directoryInfo = new DirectoryInfo(fileInfo.DirectoryName);
 			// The wildcard also matches other recordings whose Id begins with this Id.
 			FileInfo[] files = directoryInfo.GetFiles(movieData.Id + "*.*");
-			FileInfo[] array = files;
-			foreach (FileInfo fileInfo2 in array)
+			foreach (FileInfo file in files)
 			{
-				string destFileName = mainForm.Config.DirStoreMovie + "\\" + fileInfo2.Name;
-				fileInfo2.MoveTo(destFileName);
+				string destFileName = mainForm.Config.DirStoreMovie + "\\" + file.Name;
+				file.MoveTo(destFileName);
 			}
 			movieData.LogFile = movieData.LogFile.Replace(mainForm.Config.DirTmpMovie, mainForm.Config.DirStoreMovie);
 			movieData.MovieFile = movieData.MovieFile.Replace(mainForm.Config.DirTmpMovie, mainForm.Config.DirStoreMovie);
@@ -443,10 +440,9 @@ namespace FF14TextReader
 				FileInfo fileInfo = new FileInfo(movieData.LogFile);
 				DirectoryInfo directoryInfo = new DirectoryInfo(fileInfo.DirectoryName);
 				FileInfo[] files = directoryInfo.GetFiles(movieData.Id + "*.*");
-				FileInfo[] array = files;
-				foreach (FileInfo fileInfo2 in array)
+				foreach (FileInfo file in files)
 				{
-					fileInfo2.Delete();
+					file.Delete();
 				}
 			}
 		}
@@ -541,7 +537,6 @@ namespace FF14TextReader
 		{
 			if (e.Control && player != null)
 			{
-				MFMoviePlayer.PlayerState state = player.GetState();
 				if (e.KeyCode == Keys.Right)
 				{
 					if (pbMovieFastForwardScrub.Enabled && !pbMovieFastForwardScrub.IsContinualPressing)
@@ -652,42 +647,38 @@ namespace FF14TextReader
 			{
 				return null;
 			}
-			string[] array = null;
+			string[] lines = null;
 			try
 			{
-				array = File.ReadAllLines(currentMovie.LogFile);
+				lines = File.ReadAllLines(currentMovie.LogFile);
 			}
 			catch (Exception)
 			{
 			}
-			if (array == null || array.Length == 0)
+			if (lines == null || lines.Length == 0)
 			{
 				return null;
 			}
 			// RemoveEmptyEntries shifts field positions if any field is empty.
-			string[] array2 = array[array.Length - 1].Split(new string[1]
-			{
-				"\t"
-			}, StringSplitOptions.RemoveEmptyEntries);
-			if (array2.Length < 5)
+			string[] fields = lines[lines.Length - 1].Split(new string[] { "\t" }, StringSplitOptions.RemoveEmptyEntries);
+			if (fields.Length < 5)
 			{
 				return null;
 			}
-			if (!"__META__".Equals(array2[0]))
+			if (!"__META__".Equals(fields[0]))
 			{
 				return null;
 			}
 			// long.Parse and int.Parse are outside the try, so a malformed number throws to the
 			// caller.
-			movieMetaData.StartRealTime = new DateTime(long.Parse(array2[2]));
-			movieMetaData.EndRealTime = new DateTime(long.Parse(array2[3]));
-			movieMetaData.FPS = int.Parse(array2[4]);
+			movieMetaData.StartRealTime = new DateTime(long.Parse(fields[2]));
+			movieMetaData.EndRealTime = new DateTime(long.Parse(fields[3]));
+			movieMetaData.FPS = int.Parse(fields[4]);
 			try
 			{
 				TagLib.File file = TagLib.File.Create(currentMovie.MovieFile);
 				if (file.Properties != null)
 				{
-					_ = file.Properties.Duration;
 					movieMetaData.MovieTime = file.Properties.Duration;
 				}
 				else
@@ -710,10 +701,10 @@ namespace FF14TextReader
 		{
 			switch (m.Msg)
 			{
-			case 32769:
+			case WM_APP_NOTIFY:
 				UpdateUI(m.HWnd, (MFMoviePlayer.PlayerState)(int)m.WParam);
 				break;
-			case 32770:
+			case WM_APP_ERROR:
 				UpdateUI(m.HWnd, MFMoviePlayer.PlayerState.Ready);
 				break;
 			default:
@@ -746,65 +737,65 @@ namespace FF14TextReader
 		/// </summary>
 		private void UpdateUI(IntPtr hwnd, MFMoviePlayer.PlayerState state)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool isBusy = false;
+			bool isStopRepaint = false;
 			Console.WriteLine("EventOnView: " + state);
 			switch (state)
 			{
 			case MFMoviePlayer.PlayerState.Ready:
 				ResetMovieController();
 				DisableMovieController();
-				flag = false;
+				isBusy = false;
 				movieTimer.Stop();
 				break;
 			case MFMoviePlayer.PlayerState.OpenPending:
 				ResetMovieController();
 				DisableMovieController();
-				flag = true;
+				isBusy = true;
 				break;
 			case MFMoviePlayer.PlayerState.AttrbuteReady:
 				SetMovieAttributes();
 				DisableMovieController();
-				flag = true;
+				isBusy = true;
 				movieTimer.Start();
 				break;
 			case MFMoviePlayer.PlayerState.StartPending:
 				DisableMovieController();
-				flag = true;
+				isBusy = true;
 				break;
 			case MFMoviePlayer.PlayerState.Started:
 				UpdateMovieControllerOnStarted();
-				flag = false;
+				isBusy = false;
 				break;
 			case MFMoviePlayer.PlayerState.PausePending:
 				DisableMovieController();
-				flag = true;
+				isBusy = true;
 				break;
 			case MFMoviePlayer.PlayerState.Paused:
 				UpdateMovieControllerOnPause();
-				flag = false;
+				isBusy = false;
 				break;
 			case MFMoviePlayer.PlayerState.StopPending:
 				DisableMovieController();
-				flag = true;
+				isBusy = true;
 				break;
 			case MFMoviePlayer.PlayerState.Stopped:
 				// After a stop the clock shows the full duration rather than the live position.
 				UpdateTimeInfo(isAttributeReady: false, isForceEnded: true);
 				UpdateMovieControllerOnEnded();
-				flag = false;
+				isBusy = false;
 				break;
 			case MFMoviePlayer.PlayerState.StopEnded:
 				UpdateTimeInfo(isAttributeReady: false, isForceEnded: true);
 				UpdateMovieControllerOnEnded();
-				flag = false;
+				isBusy = false;
 				break;
 			case MFMoviePlayer.PlayerState.RatePending:
 				break;
 			case MFMoviePlayer.PlayerState.SeekPending:
 				break;
 			}
-			if (flag)
+			if (isBusy)
 			{
 				Cursor.Current = Cursors.WaitCursor;
 			}
@@ -812,9 +803,9 @@ namespace FF14TextReader
 			{
 				Cursor.Current = Cursors.Default;
 			}
-			movieSeekBar.Enabled = !flag;
+			movieSeekBar.Enabled = !isBusy;
 			// isRepaintVideo decides whether OnPaint asks the player to redraw the video.
-			if (flag2 && player.HasVideo())
+			if (isStopRepaint && player.HasVideo())
 			{
 				isRepaintVideo = false;
 			}
@@ -936,31 +927,31 @@ namespace FF14TextReader
 		/// </summary>
 		private void UpdateTimeInfoHelper(bool isAttributeReady, bool isForceEnded)
 		{
-			double num = (double)player.MovieInnerAttr.Duration / 10000000.0;
-			int num2 = (int)(num / 3600.0);
-			int num3 = (int)((num - 3600.0 * (double)num2) / 60.0);
-			int num4 = (int)(num % 60.0);
-			string text = $"{num2:D2}:{num3:D2}:{num4:D2}";
-			long num5 = 0L;
+			double durationSec = player.MovieInnerAttr.Duration / 10000000.0;
+			int hours = (int)(durationSec / 3600.0);
+			int minutes = (int)((durationSec - 3600.0 * hours) / 60.0);
+			int seconds = (int)(durationSec % 60.0);
+			string durationText = $"{hours:D2}:{minutes:D2}:{seconds:D2}";
+			long position = 0L;
 			if (isAttributeReady)
 			{
-				num5 = 0L;
+				position = 0L;
 			}
 			else if (isForceEnded)
 			{
-				num5 = player.MovieInnerAttr.Duration;
+				position = player.MovieInnerAttr.Duration;
 			}
 			else
 			{
-				num5 = player.GetCurrentPosition();
+				position = player.GetCurrentPosition();
 			}
-			double num6 = (double)num5 / 10000000.0;
-			num2 = (int)(num6 / 3600.0);
-			num3 = (int)((num6 - (double)(3600 * num2)) / 60.0);
-			num4 = (int)(num6 % 60.0);
-			string text2 = $"{num2:D2}:{num3:D2}:{num4:D2}";
-			lbPlayTime.Text = text2 + " / " + text;
-			movieSeekBar.Value = num5;
+			double positionSec = position / 10000000.0;
+			hours = (int)(positionSec / 3600.0);
+			minutes = (int)((positionSec - 3600 * hours) / 60.0);
+			seconds = (int)(positionSec % 60.0);
+			string positionText = $"{hours:D2}:{minutes:D2}:{seconds:D2}";
+			lbPlayTime.Text = positionText + " / " + durationText;
+			movieSeekBar.Value = position;
 		}
 
 		/// <summary>
@@ -1037,12 +1028,12 @@ namespace FF14TextReader
 		/// </summary>
 		private void FastForwardScrubHelper()
 		{
-			long num = player.GetCurrentPosition() + fastScrubTick;
-			if (num > player.MovieInnerAttr.Duration - fastScrubTick)
+			long position = player.GetCurrentPosition() + fastScrubTick;
+			if (position > player.MovieInnerAttr.Duration - fastScrubTick)
 			{
-				num = player.MovieInnerAttr.Duration - fastScrubTick;
+				position = player.MovieInnerAttr.Duration - fastScrubTick;
 			}
-			player.Scrub(num);
+			player.Scrub(position);
 		}
 
 		private void pbMovieFastForwardScrub_PressEnd(object sender, PictureButtonEventArgs e)
@@ -1063,12 +1054,12 @@ namespace FF14TextReader
 
 		private void FastRewindScrubHelper()
 		{
-			long num = player.GetCurrentPosition() - fastScrubTick;
-			if (num < 0)
+			long position = player.GetCurrentPosition() - fastScrubTick;
+			if (position < 0)
 			{
-				num = 0L;
+				position = 0L;
 			}
-			player.Scrub(num);
+			player.Scrub(position);
 		}
 
 		private void pbMovieFastRewindScrub_PressEnd(object sender, PictureButtonEventArgs e)
@@ -1079,14 +1070,12 @@ namespace FF14TextReader
 		private void movieSeekBar_StartScrub(object sender, GenericEventArgs e)
 		{
 			player.StartScrub();
-			long num = (long)movieSeekBar.Value;
-			player.Scrub(num);
+			player.Scrub(movieSeekBar.Value);
 		}
 
 		private void movieSeekBar_Scrub(object sender, GenericEventArgs e)
 		{
-			long num = (long)movieSeekBar.Value;
-			player.Scrub(num);
+			player.Scrub(movieSeekBar.Value);
 		}
 
 		private void movieSeekBar_EndScrub(object sender, GenericEventArgs e)
@@ -1119,50 +1108,50 @@ namespace FF14TextReader
 				{
 					try
 					{
-						string text = item[4];
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						string name = item[4];
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							145
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							146
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							147
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							148
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							149
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							150
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
 							151
 						}), "");
-						text = text.Replace(Encoding.UTF8.GetString(new byte[3]
+						name = name.Replace(Encoding.UTF8.GetString(new byte[3]
 						{
 							238,
 							130,
@@ -1173,7 +1162,7 @@ namespace FF14TextReader
 						logListViewItem.CaptureTimeTicks = long.Parse(item[1]);
 						logListViewItem.LogType0 = short.Parse(item[2]);
 						logListViewItem.LogType1 = short.Parse(item[3]);
-						logListViewItem.Name = text;
+						logListViewItem.Name = name;
 						logListViewItem.Message = item[5];
 						logs.Add(logListViewItem);
 					}
@@ -1215,14 +1204,10 @@ namespace FF14TextReader
 		private void ApplyLogFilter()
 		{
 			logsForView.Clear();
-			string[] array = mainForm.Config.LogTypeFilter.Split(new string[1]
-			{
-				","
-			}, StringSplitOptions.RemoveEmptyEntries);
+			string[] logTypes = mainForm.Config.LogTypeFilter.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 			// The dictionary removes duplicate entries from the configured list.
 			Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
-			string[] array2 = array;
-			foreach (string key in array2)
+			foreach (string key in logTypes)
 			{
 				if (!dictionary.ContainsKey(key))
 				{
@@ -1251,43 +1236,40 @@ namespace FF14TextReader
 						// Kind 1 keeps only "action" lines in one of three message shapes whose
 						// actor passes IsEnemyName.
 						Match match = Regex.Match(log.Message, "^(.*)は「(.*?)」の構え。$");
-						bool flag = false;
+						bool isEnemyAction = false;
 						if (match.Groups[0].Length != 0)
 						{
-							string value = match.Groups[1].Value;
-							_ = match.Groups[2].Value;
-							if (IsEnemyName(value))
+							string actor = match.Groups[1].Value;
+							if (IsEnemyName(actor))
 							{
-								flag = true;
+								isEnemyAction = true;
 							}
 						}
-						if (!flag)
+						if (!isEnemyAction)
 						{
 							match = Regex.Match(log.Message, "^(.*)は「(.*?)」を唱えた。$");
 							if (match.Groups[0].Length != 0)
 							{
-								string value2 = match.Groups[1].Value;
-								_ = match.Groups[2].Value;
-								if (IsEnemyName(value2))
+								string actor = match.Groups[1].Value;
+								if (IsEnemyName(actor))
 								{
-									flag = true;
+									isEnemyAction = true;
 								}
 							}
 						}
-						if (!flag)
+						if (!isEnemyAction)
 						{
 							match = Regex.Match(log.Message, "^(.*)の「(.*?)」$");
 							if (match.Groups[0].Length != 0)
 							{
-								string value3 = match.Groups[1].Value;
-								_ = match.Groups[2].Value;
-								if (IsEnemyName(value3))
+								string actor = match.Groups[1].Value;
+								if (IsEnemyName(actor))
 								{
-									flag = true;
+									isEnemyAction = true;
 								}
 							}
 						}
-						if (!flag)
+						if (!isEnemyAction)
 						{
 							continue;
 						}
@@ -1309,11 +1291,11 @@ namespace FF14TextReader
 						// missing from the map passes on "chat" alone.
 						if ("chat".Equals(logType))
 						{
-							string text = "Etc";
+							string chatType = "Etc";
 							if (Consts.LOGID_TYPENAME_MAP.ContainsKey(log.LogType1))
 							{
-								text = "chat" + Consts.LOGID_TYPENAME_MAP[log.LogType1];
-								if (!dictionary.ContainsKey(text))
+								chatType = "chat" + Consts.LOGID_TYPENAME_MAP[log.LogType1];
+								if (!dictionary.ContainsKey(chatType))
 								{
 									continue;
 								}
@@ -1424,27 +1406,27 @@ namespace FF14TextReader
 		/// </summary>
 		private void SelectLogLineByTime()
 		{
-			double num = (double)player.GetCurrentPosition() / 10000000.0;
+			double positionSec = player.GetCurrentPosition() / 10000000.0;
 			DateTime dateTime = new DateTime(currentMovieMetaData.StartRealTime.Ticks);
-			dateTime = dateTime.AddSeconds(num);
+			dateTime = dateTime.AddSeconds(positionSec);
 			if (logTopTime == dateTime.Ticks)
 			{
 				return;
 			}
-			int num2 = -1;
-			int num3 = -1;
+			int startIndex = -1;
+			int foundIndex = -1;
 			long ticks = dateTime.Ticks;
 			if (dateTime.Ticks > logTopTime && lvLog.SelectedIndices.Count != 0)
 			{
-				num2 = lvLog.SelectedIndices[0];
-				if (num2 + 1 <= lvLog.Items.Count)
+				startIndex = lvLog.SelectedIndices[0];
+				if (startIndex + 1 <= lvLog.Items.Count)
 				{
-					num2++;
+					startIndex++;
 				}
 			}
-			if (-1 != num2)
+			if (-1 != startIndex)
 			{
-				for (int i = num2; i < num2 + LOG_SEARCH_FORWARD_COUNT; i++)
+				for (int i = startIndex; i < startIndex + LOG_SEARCH_FORWARD_COUNT; i++)
 				{
 					if (i >= logsForView.Count)
 					{
@@ -1456,28 +1438,28 @@ namespace FF14TextReader
 						{
 							break;
 						}
-						num3 = i - 1;
+						foundIndex = i - 1;
 						break;
 					}
 				}
 			}
-			if (-1 == num3)
+			if (-1 == foundIndex)
 			{
-				num3 = GetLogIndexByTime(ticks);
+				foundIndex = GetLogIndexByTime(ticks);
 			}
-			if (-1 != num3)
+			if (-1 != foundIndex)
 			{
 				try
 				{
 					lvLog.SelectedIndices.Clear();
-					lvLog.SelectedIndices.Add(num3);
-					if (logsForView[num3].LVItem == null)
+					lvLog.SelectedIndices.Add(foundIndex);
+					if (logsForView[foundIndex].LVItem == null)
 					{
-						logsForView[num3].LVItem = CreateListViewItem(logsForView[num3]);
+						logsForView[foundIndex].LVItem = CreateListViewItem(logsForView[foundIndex]);
 					}
 					// Errors while selecting or scrolling are swallowed so a timer tick cannot
 					// fail.
-					lvLog.TopItem = logsForView[num3].LVItem;
+					lvLog.TopItem = logsForView[foundIndex].LVItem;
 				}
 				catch (Exception)
 				{
@@ -1497,77 +1479,77 @@ namespace FF14TextReader
 			{
 				return -1;
 			}
-			int num = 0;
-			int num2 = logsForView.Count;
-			int num3 = -1;
-			int num4 = -1;
+			int low = 0;
+			int high = logsForView.Count;
+			int prevMid = -1;
+			int lastMid = -1;
 			int result = -1;
 			while (true)
 			{
-				int num5 = (num + num2) / 2;
-				if (num3 == num5 || num5 >= logsForView.Count)
+				int mid = (low + high) / 2;
+				if (prevMid == mid || mid >= logsForView.Count)
 				{
 					break;
 				}
-				LogListViewItem logListViewItem = logsForView[num5];
+				LogListViewItem logListViewItem = logsForView[mid];
 				if (logListViewItem.CaptureTimeTicks == targetTimeTicks)
 				{
-					result = num5;
+					result = mid;
 					break;
 				}
 				if (logListViewItem.CaptureTimeTicks > targetTimeTicks)
 				{
-					num4 = num5;
-					num2 = num5 - 1;
-					num3 = num5;
+					lastMid = mid;
+					high = mid - 1;
+					prevMid = mid;
 				}
 				else
 				{
-					num4 = num5;
-					num = num5 + 1;
-					num3 = num5;
+					lastMid = mid;
+					low = mid + 1;
+					prevMid = mid;
 				}
 			}
 			if (-1 != result)
 			{
 				return result;
 			}
-			if (logsForView[num4].CaptureTimeTicks > targetTimeTicks)
+			if (logsForView[lastMid].CaptureTimeTicks > targetTimeTicks)
 			{
-				if (num4 >= 0)
+				if (lastMid >= 0)
 				{
-					num4--;
+					lastMid--;
 				}
-				result = num4;
+				result = lastMid;
 			}
 			else
 			{
-				result = num4;
+				result = lastMid;
 			}
 			return result;
 		}
 
 		/// <summary>
 		/// Jumps the video to the selected row: capture ticks minus StartRealTime, as one scrub.
-		/// Ignored while the player is in state 0, opening, or busy changing rate or seeking.
+		/// Ignored while the player is in Ready, opening, or busy changing rate or seeking.
 		/// </summary>
 		private void lvLog_DoubleClick(object sender, EventArgs e)
 		{
-			int num = -1;
+			int selectedIndex = -1;
 			if (lvLog.SelectedIndices.Count != 0)
 			{
-				num = lvLog.SelectedIndices[0];
+				selectedIndex = lvLog.SelectedIndices[0];
 			}
-			if (-1 != num)
+			if (-1 != selectedIndex)
 			{
 				MFMoviePlayer.PlayerState state = player.GetState();
-				if (state != 0 && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
+				if (MFMoviePlayer.PlayerState.Ready != state && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
 				{
-					long num2 = logsForView[num].CaptureTimeTicks - currentMovieMetaData.StartRealTime.Ticks;
-					TimeSpan timeSpan = new TimeSpan(num2);
-					long num3 = (long)(timeSpan.TotalSeconds * 10000000.0);
+					long offsetTicks = logsForView[selectedIndex].CaptureTimeTicks - currentMovieMetaData.StartRealTime.Ticks;
+					TimeSpan timeSpan = new TimeSpan(offsetTicks);
+					long position = (long)(timeSpan.TotalSeconds * 10000000.0);
 					player.StartScrub();
-					player.Scrub(num3);
+					player.Scrub(position);
 					player.EndScrub();
 				}
 			}
@@ -1609,46 +1591,46 @@ namespace FF14TextReader
 			{
 				return;
 			}
-			string text = tbSearch.Text;
-			if (!"".Equals(text))
+			string keyword = tbSearch.Text;
+			if (!"".Equals(keyword))
 			{
 				MFMoviePlayer.PlayerState state = player.GetState();
-				if (state != 0 && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
+				if (MFMoviePlayer.PlayerState.Ready != state && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
 				{
 					if (MFMoviePlayer.PlayerState.Started == state || MFMoviePlayer.PlayerState.StartPending == state)
 					{
 						player.Pause();
 					}
-					int num = 0;
+					int index = 0;
 					if (lvLog.SelectedIndices.Count != 0)
 					{
-						num = lvLog.SelectedIndices[0];
+						index = lvLog.SelectedIndices[0];
 					}
-					int num2 = isSearchToPrev ? (-1) : 1;
-					int num3 = -1;
+					int step = isSearchToPrev ? (-1) : 1;
+					int foundIndex = -1;
 					LogListViewItem logListViewItem;
 					string input;
 					do
 					{
-						num += num2;
-						if (num < 0 || num >= logsForView.Count)
+						index += step;
+						if (index < 0 || index >= logsForView.Count)
 						{
 							break;
 						}
-						logListViewItem = logsForView[num];
+						logListViewItem = logsForView[index];
 						input = logListViewItem.Name + " " + logListViewItem.Message;
 					}
-					while (-1 == ci.IndexOf(input, text, CompareOptions.IgnoreCase | CompareOptions.IgnoreKanaType | CompareOptions.IgnoreWidth));
-					num3 = (num >= 0 && num < logsForView.Count) ? num : (-1);
-					if (-1 != num3)
+					while (-1 == ci.IndexOf(input, keyword, CompareOptions.IgnoreCase | CompareOptions.IgnoreKanaType | CompareOptions.IgnoreWidth));
+					foundIndex = (index >= 0 && index < logsForView.Count) ? index : (-1);
+					if (-1 != foundIndex)
 					{
 						lvLog.SelectedIndices.Clear();
-						lvLog.SelectedIndices.Add(num3);
-						if (logsForView[num3].LVItem == null)
+						lvLog.SelectedIndices.Add(foundIndex);
+						if (logsForView[foundIndex].LVItem == null)
 						{
-							logsForView[num3].LVItem = CreateListViewItem(logsForView[num3]);
+							logsForView[foundIndex].LVItem = CreateListViewItem(logsForView[foundIndex]);
 						}
-						lvLog.TopItem = logsForView[num3].LVItem;
+						lvLog.TopItem = logsForView[foundIndex].LVItem;
 					}
 				}
 			}
@@ -1662,7 +1644,7 @@ namespace FF14TextReader
 			if (!isForce)
 			{
 				MFMoviePlayer.PlayerState state = player.GetState();
-				if (state != 0 && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
+				if (MFMoviePlayer.PlayerState.Ready != state && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
 				{
 					if (MFMoviePlayer.PlayerState.Started == state || MFMoviePlayer.PlayerState.StartPending == state)
 					{
@@ -1690,7 +1672,7 @@ namespace FF14TextReader
 					filter.LogTypeDetail = mainForm.Config.LogTypeFilter;
 				}
 				MFMoviePlayer.PlayerState state = player.GetState();
-				if (state != 0 && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
+				if (MFMoviePlayer.PlayerState.Ready != state && MFMoviePlayer.PlayerState.OpenPending != state && MFMoviePlayer.PlayerState.AttrbuteReady != state && MFMoviePlayer.PlayerState.RatePending != state && MFMoviePlayer.PlayerState.SeekPending != state)
 				{
 					if (MFMoviePlayer.PlayerState.Started == state || MFMoviePlayer.PlayerState.StartPending == state)
 					{
