@@ -355,7 +355,7 @@ namespace FF14TextReader
                 else
                 {
                     // Unknown stream type. 
-                    throw (new COMException("Unknown format", unchecked((int)0x80004005)));
+                    throw (new COMException("Unknown format", (int)HResult.E_FAIL));
                 }
 
                 // Set the IActivate object on the output node.
@@ -480,9 +480,9 @@ namespace FF14TextReader
                     switch (meType)
                     {
                         case MediaEventType.MESessionTopologyStatus:
-                            Int32 value2;
-                            error = (MFError)pEvent.GetUINT32(MFAttributesClsid.MF_EVENT_TOPOLOGY_STATUS, out value2);
-                            tStatus = (MFTopoStatus)value2;
+                            Int32 topoStatus;
+                            error = (MFError)pEvent.GetUINT32(MFAttributesClsid.MF_EVENT_TOPOLOGY_STATUS, out topoStatus);
+                            tStatus = (MFTopoStatus)topoStatus;
                             if ( tStatus == MFTopoStatus.Ready )
                             {
                                 OnTopologyReady(pEvent);

@@ -122,10 +122,10 @@ namespace FF14TextReader
                 //選択なしなら入力値チェック
                 var text = cbPID.Text;
                 var isValid = false;
-                var num = 0;
+                var pid = 0;
                 // Only a positive integer is accepted. The typed ID is not checked against running
                 // processes.
-                if (Int32.TryParse(text, out num) && num > 0)
+                if (Int32.TryParse(text, out pid) && pid > 0)
                 {
                     isValid = true;
                 }
@@ -136,7 +136,7 @@ namespace FF14TextReader
                     return;
                 }
 
-                this.PID = num;
+                this.PID = pid;
             }
             else
             {
