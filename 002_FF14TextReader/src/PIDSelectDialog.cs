@@ -70,20 +70,7 @@ namespace FF14TextReader
             {
                 foreach (var p in procs)
                 {
-                    try
-                    {
-                        string fileName = new FileInfo(p.MainModule.FileName).Name;
-                        ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
-                    }
-                    catch (Exception)
-                    {
-                        // A process that has exited, or whose module cannot be read (no access,
-                        // other bitness), is left out.
-                    }
-                    finally
-                    {
-                        p.Dispose();
-                    }
+                    AddProcessObject(ret, p);
                 }
             }
 
@@ -92,25 +79,32 @@ namespace FF14TextReader
             {
                 foreach (var p in procs)
                 {
-                    try
-                    {
-                        string fileName = new FileInfo(p.MainModule.FileName).Name;
-                        ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
-                    }
-                    catch (Exception)
-                    {
-                        // A process that has exited, or whose module cannot be read (no access,
-                        // other bitness), is left out.
-                    }
-                    finally
-                    {
-                        p.Dispose();
-                    }
+                    AddProcessObject(ret, p);
                 }
 
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// Adds the process as "#PID (file name)" and disposes it. A process that has exited, or
+        /// whose module cannot be read (no access, other bitness), is left out.
+        /// </summary>
+        private void AddProcessObject(List<PIDObject> ret, Process p)
+        {
+            try
+            {
+                string fileName = new FileInfo(p.MainModule.FileName).Name;
+                ret.Add(new PIDObject() { PID = p.Id, Text = "#" + p.Id + " (" + fileName + ")" });
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                p.Dispose();
+            }
         }
 
         private void btnOK_Click(object sender, EventArgs e)
